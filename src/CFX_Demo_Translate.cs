@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CFX_Demo_Translate : MonoBehaviour {
+	public float speed = 30;
+	public Vector3 rotation = Vector3.forward;
+	public Vector3 axis = Vector3.forward;
+	public bool gravity;
+	
+	private Vector3 dir;
+	
+
+	void Start () {
+		dir = new Vector3(Random.Range(0, 360.0f), Random.Range(0, 360.0f), Random.Range(0, 360.0f));
+		// rotation masks which axes get a random angle; the default randomises only z.
+		dir.Scale(rotation);
+		transform.localEulerAngles = dir; 
+	}
+	
+	void Update () {
+		transform.Translate(axis * speed * Time.deltaTime, Space.Self);
+	}
+}
