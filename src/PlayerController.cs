@@ -158,9 +158,8 @@ public class PlayerController : MonoBehaviour, IDamageable
 
         animator.SetFloat("Speed", speedV3.magnitude);
 
-        // speed is applied twice, here and in speedV3; at full axis that is 30 × 30 = 900 units
-        // per second free, or 450 while carrying.
-        transform.position += speedV3 * speed * Time.deltaTime;
+        // At full axis that is speed units per second free, or half while carrying.
+        transform.position += speedV3 * Time.deltaTime;
         float diffX = transform.position.x - camera.transform.position.x;
         distX = transform.position.x + maxCameraDistX - camera.transform.position.x;
         // The camera follows only while the player is to its right.
