@@ -74,7 +74,7 @@ public static class Scenes
         Aura.AddComponent<CFX_AutoRotate>().rotation = new Vector3(0, 90, 0);
 
         Enemy = new GameObject("Enemy");
-        Enemy.AddComponent<SphereCollider>();
+        Enemy.AddComponent<SphereCollider>().radius = 1f;
         Enemy.AddComponent<Animator>();
         Enemy.AddComponent<Damageable>();
         Enemy.AddComponent<FollowTarget>();
@@ -87,9 +87,9 @@ public static class Scenes
         fist.AddComponent<SphereCollider>().radius = 0.4f;
         fist.AddComponent<Puncher>();
 
-        // Placed ahead of the player, it moves with the camera.
+        // Far enough ahead of the camera that it drops a shelter at once; it moves with the camera.
         var spawner = new GameObject("SpawnManager");
-        spawner.transform.position = new Vector3(15, 0, 0);
+        spawner.transform.position = new Vector3(36, 0, 0);
         spawner.transform.SetParent(camera.transform);
         SpawnManager spawnManager = spawner.AddComponent<SpawnManager>();
         Host.Set(spawnManager, "playerController", controller);
