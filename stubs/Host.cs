@@ -104,6 +104,7 @@ namespace UnityEngine
                 {
                     destroys.Remove(target);
                     target.transform.SetParent(null);
+                    // Out of the scene, as a prefab is.
                     MakePrefab(target);
                     target.SetActive(false);
                 }
@@ -116,9 +117,12 @@ namespace UnityEngine
 
         internal static void Load(string name)
         {
-            pendingScene = inFrame ? name : null;
             if (inFrame)
+            {
+                pendingScene = name;
                 return;
+            }
+            pendingScene = null;
             scene.Clear();
             coroutines.Clear();
             destroys.Clear();
@@ -152,17 +156,24 @@ namespace UnityEngine
                     if ((a.transform.position - b.transform.position).magnitude >= a.radius + b.radius)
                         continue;
                     now.Add((a, b));
-                    if (touching.Contains((a, b)) || touching.Contains((b, a)))
-                        continue;
-                    foreach (MonoBehaviour behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        if (a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
-                            Send(behaviour, "OnTriggerEnter", b);
-                    foreach (MonoBehaviour behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        if (a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
-                            Send(behaviour, "OnTriggerEnter", a);
+                    if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
+                    {
+                        Enter(a, b);
+                        Enter(b, a);
+                    }
                 }
             }
             touching = now;
+        }
+
+        // A handler may deactivate either object, and then the messages stop.
+        private static void Enter(SphereCollider self, SphereCollider other)
+        {
+            foreach (MonoBehaviour behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+            {
+                if (self.gameObject.activeInHierarchy && other.gameObject.activeInHierarchy)
+                    Send(behaviour, "OnTriggerEnter", other);
+            }
         }
 
         internal static void Destroy(GameObject target, float delay)

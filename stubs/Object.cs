@@ -100,12 +100,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T found = GetComponent<T>();
-            foreach (Transform child in transform.children)
-            {
-                if (found != null)
-                    break;
-                found = child.gameObject.GetComponentInChildren<T>();
-            }
+            for (int i = 0; found == null && i < transform.children.Count; i++)
+                found = transform.children[i].gameObject.GetComponentInChildren<T>();
             return found;
         }
 
@@ -145,9 +141,9 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(string methodName)
         {
-            IEnumerator routine = (IEnumerator)Host.Send(this, methodName);
-            Host.coroutines.Add(new Host.Coroutine { Owner = this, Routine = routine });
-            Host.Step(Host.coroutines[Host.coroutines.Count - 1]);
+            var coroutine = new Host.Coroutine { Owner = this, Routine = (IEnumerator)Host.Send(this, methodName) };
+            Host.coroutines.Add(coroutine);
+            Host.Step(coroutine);
         }
     }
 
