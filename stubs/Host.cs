@@ -24,7 +24,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         private static readonly Dictionary<GameObject, float> destroys = new Dictionary<GameObject, float>();
         private static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
-        private static readonly HashSet<MonoBehaviour> awake = new HashSet<MonoBehaviour>();
+        private static readonly HashSet<MonoBehaviour> sentOnEnable = new HashSet<MonoBehaviour>();
         private static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
         private static string pendingScene;
         private static bool inFrame;
@@ -73,8 +73,8 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in Active<MonoBehaviour>(objects))
             {
                 if (!behaviour.enabled)
-                    awake.Remove(behaviour);
-                else if (awake.Add(behaviour))
+                    sentOnEnable.Remove(behaviour);
+                else if (sentOnEnable.Add(behaviour))
                     Send(behaviour, "OnEnable");
             }
             foreach (MonoBehaviour behaviour in Active<MonoBehaviour>(objects))
@@ -127,7 +127,7 @@ namespace UnityEngine
             coroutines.Clear();
             destroys.Clear();
             started.Clear();
-            awake.Clear();
+            sentOnEnable.Clear();
             touching.Clear();
             sceneName = name;
             builders[name]();
@@ -187,7 +187,7 @@ namespace UnityEngine
         internal static void Prune()
         {
             coroutines.RemoveAll(c => !c.Owner.gameObject.activeInHierarchy);
-            awake.RemoveWhere(b => !b.gameObject.activeInHierarchy);
+            sentOnEnable.RemoveWhere(b => !b.gameObject.activeInHierarchy);
         }
 
         internal static void Step(Coroutine coroutine)
