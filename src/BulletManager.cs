@@ -16,14 +16,14 @@ public class BulletManager : MonoBehaviour
         int numberOfInstances = 15;
         // There is one queue per BulletType value, so bulletPrefabs needs at least five entries,
         // in enum order.
-        bullets = new Queue<Bullet>[5];
+        bullets = new Queue<Bullet>[(int)BulletType.Last];
 
         for (int i = 0; i < bullets.Length; i++)
         {
             bullets[i] = new Queue<Bullet>(numberOfInstances);
             for (int j = 0; j < numberOfInstances; j++)
             {
-                GameObject gameObject = (GameObject)Instantiate(bulletPrefabs[i]);
+                GameObject gameObject = Instantiate(bulletPrefabs[i]);
                 gameObject.SetActive(false);
                 Bullet b = gameObject.GetComponent<Bullet>();
                 b.BulletManager = this;
