@@ -93,7 +93,7 @@ public class Home : MonoBehaviour, IHomable, IDamageable
     private void OnTriggerEnter(Collider other)
     {
         Puncher p = other.GetComponent<Puncher>();
-        if (p != null && p != null)
+        if (p != null)
         {
             AddDamage(p.Damage);
         }

@@ -192,7 +192,7 @@ public class PlayerController : MonoBehaviour, IDamageable
         if (home != null)
             return;
         Puncher p = other.GetComponent<Puncher>();
-        if (p != null && p != null)
+        if (p != null)
         {
             AddDamage(p.Damage);
         }
